@@ -1,0 +1,88 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace PIC_PGM.Tests
+    {
+    // The real form, built in the output folder beside pic.xml and driven through its own controls and handlers.
+    sealed class FormDriver : IDisposable
+        {
+        public readonly picProg Form;
+
+        public FormDriver(string savedModel)
+            {
+            Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
+            if (savedModel == null) File.Delete("settings.txt");
+            else File.WriteAllText("settings.txt", savedModel + Environment.NewLine);
+            Form = new picProg();
+            Form.Show();
+            Application.DoEvents();
+            }
+
+        public T Get<T>(string field)
+            {
+            return (T)typeof(picProg).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Form);
+            }
+
+        public string Text(string control)
+            {
+            return Get<Control>(control).Text;
+            }
+
+        public void Click(string button)
+            {
+            Get<Button>(button).PerformClick();
+            }
+
+        // Clicks the button, then answers the dialog that opens as a user would: a file dialog gets
+        // fileName and its Open or Save button, a message box its OK. Returns the message box's text.
+        public string ClickAnswering(string button, string fileName = null)
+            {
+            string answer = null;
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += delegate
+                {
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != Form);
+                if (dialog == null) return;
+                timer.Stop();
+                dialog.BeginInvoke(new MethodInvoker(delegate
+                    {
+                    ComboBox name = dialog.Controls.OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown);
+                    if (name != null) name.Text = fileName;
+                    object text = dialog.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(dialog);
+                    ((Button)dialog.AcceptButton).PerformClick();
+                    answer = (string)text ?? fileName;
+                    }));
+                };
+            timer.Start();
+            Click(button);
+            WaitFor(() => answer != null);
+            timer.Dispose();
+            return answer;
+            }
+
+        public void WaitFor(Func<bool> done)
+            {
+            DateTime end = DateTime.Now.AddSeconds(60);
+            while (!done())
+                {
+                Assert.True(DateTime.Now < end, "timed out");
+                Application.DoEvents();
+                Thread.Sleep(10);
+                }
+            }
+
+        public void Dispose()
+            {
+            if (Get<bool>("isOpen")) Click("OpenBTN");
+            Form.Close();
+            Application.DoEvents();
+            }
+        }
+    }
