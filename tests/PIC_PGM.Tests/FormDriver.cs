@@ -13,6 +13,12 @@ namespace PIC_PGM.Tests
     // The real form, built in the output folder beside pic.xml and driven through its own controls and handlers.
     sealed class FormDriver : IDisposable
         {
+        // Code (one word above the 14-bit mask), the config word and EEPROM of a PIC16F628A, and of a PIC18F452.
+        public static readonly string[] Pic16Hex = { ":020000040000FA", ":080000000528FFFF0130831603", ":02400E004A3F27",
+            ":10420000010002000300040005000600070008008A", ":00000001FF" };
+        public static readonly string[] Pic18Hex = { ":020000040000FA", ":04000000EFD0F0FF4E", ":020000040030CA",
+            ":0E00000000220F0E00810F000FC00F0F400FE7", ":0200000400F00A", ":040000001122334452", ":00000001FF" };
+
         public readonly picProg Form;
 
         public FormDriver(string savedModel)
@@ -67,6 +73,12 @@ namespace PIC_PGM.Tests
             return answer;
             }
 
+        public void LoadHex(string file, string[] lines)
+            {
+            File.WriteAllLines(file, lines);
+            ClickAnswering("LoadBTN", Path.GetFullPath(file));
+            }
+
         public void WaitFor(Func<bool> done)
             {
             DateTime end = DateTime.Now.AddSeconds(60);
@@ -74,7 +86,7 @@ namespace PIC_PGM.Tests
                 {
                 Assert.True(DateTime.Now < end, "timed out");
                 Application.DoEvents();
-                Thread.Sleep(10);
+                Thread.Sleep(1);
                 }
             }
 

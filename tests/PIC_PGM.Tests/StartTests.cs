@@ -46,10 +46,7 @@ namespace PIC_PGM.Tests
             {
             using (var app = new FormDriver("PIC16F628A"))
                 {
-                string hex = Path.GetFullPath("load.hex");
-                File.WriteAllLines(hex, new[] { ":020000040000FA", ":080000000528FFFF0130831603", ":02400E004A3F27",
-                    ":10420000010002000300040005000600070008008A", ":00000001FF" });
-                app.ClickAnswering("LoadBTN", hex);
+                app.LoadHex("load.hex", FormDriver.Pic16Hex);
 
                 Assert.Contains("0000000  05 28 FF 3F 01 30 83 16 FF 3F FF 3F FF 3F FF 3F", app.Text("CodeTB"));
                 Assert.Contains("0000000  01 02 03 04 05 06 07 08 FF FF FF FF FF FF FF FF", app.Text("EepromTB"));
@@ -62,10 +59,7 @@ namespace PIC_PGM.Tests
             {
             using (var app = new FormDriver("PIC18F452"))
                 {
-                string hex = Path.GetFullPath("load18.hex");
-                File.WriteAllLines(hex, new[] { ":020000040000FA", ":04000000EFD0F0FF4E", ":020000040030CA",
-                    ":0E00000000220F0E00810F000FC00F0F400FE7", ":0200000400F00A", ":040000001122334452", ":00000001FF" });
-                app.ClickAnswering("LoadBTN", hex);
+                app.LoadHex("load18.hex", FormDriver.Pic18Hex);
 
                 Assert.Contains("0000000  EF D0 F0 FF FF FF", app.Text("CodeTB"));
                 Assert.Contains("0000000  11 22 33 44 FF FF", app.Text("EepromTB"));
@@ -80,9 +74,7 @@ namespace PIC_PGM.Tests
             {
             using (var app = new FormDriver("PIC16F628A"))
                 {
-                string text = Path.GetFullPath("load.txt");
-                File.WriteAllText(text, ":00000001FF");
-                app.ClickAnswering("LoadBTN", text);
+                app.LoadHex("load.txt", new[] { ":00000001FF" });
                 Assert.StartsWith("Файл неподходящего формата", app.Text("ConsoleTB"));
                 }
             using (var app = new FormDriver(null))
