@@ -11,8 +11,8 @@ namespace System.IO.Ports
         static readonly byte[] ChipId = { 0x10, 0x66 };
         readonly List<byte> frame = new List<byte>();
         readonly Queue<byte[]> readFrames = new Queue<byte[]>();
-        readonly byte[] flash = Blank(262144);
-        readonly byte[] eeprom = Blank(65536);
+        byte[] flash = Blank(262144);
+        byte[] eeprom = Blank(65536);
         readonly byte[] config = Blank(14);
         readonly byte[] oscal = Blank(6);
         int flashAt;
@@ -56,8 +56,8 @@ namespace System.IO.Ports
                 case 0x3D:
                     return readFrames.Count > 0 ? readFrames.Dequeue() : new byte[0];
                 case 0xA2:
-                    Array.Copy(Blank(flash.Length), flash, flash.Length);
-                    Array.Copy(Blank(eeprom.Length), eeprom, eeprom.Length);
+                    flash = Blank(flash.Length);
+                    eeprom = Blank(eeprom.Length);
                     return Frame(cmd);
                 case 0xA3:
                     return Words(cmd, config);
