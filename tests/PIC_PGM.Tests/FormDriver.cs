@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -46,24 +47,33 @@ namespace PIC_PGM.Tests
             Get<Button>(button).PerformClick();
             }
 
-        // Clicks the button, then answers the dialog that opens as a user would: a file dialog gets
-        // fileName and its Open or Save button, a message box its OK. Returns the message box's text.
+        // Clicks the button, then answers each dialog that opens, topmost first, as a user would: a file dialog
+        // gets fileName and its Open or Save button, a message box its OK (such as Mono's own warning that the
+        // file dialog's last folder is gone). Returns the message box's text, or fileName where one is given.
         public string ClickAnswering(string button, string fileName = null)
             {
             string answer = null;
+            var answered = new HashSet<Form>();
             var timer = new System.Windows.Forms.Timer { Interval = 100 };
             timer.Tick += delegate
                 {
-                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != Form);
-                if (dialog == null) return;
-                timer.Stop();
+                Form dialog = Application.OpenForms.Cast<Form>().Last();
+                if (dialog == Form || !answered.Add(dialog)) return;
                 dialog.BeginInvoke(new MethodInvoker(delegate
                     {
                     ComboBox name = dialog.Controls.OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown);
                     if (name != null) name.Text = fileName;
                     object text = dialog.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(dialog);
                     ((Button)dialog.AcceptButton).PerformClick();
-                    answer = (string)text ?? fileName;
+                    if (name != null && dialog.DialogResult == DialogResult.None)
+                        {
+                        // Mono warned that the dialog's folder is gone: go to the file's folder, then take the file.
+                        name.Text = Path.GetDirectoryName(fileName);
+                        ((Button)dialog.AcceptButton).PerformClick();
+                        name.Text = fileName;
+                        ((Button)dialog.AcceptButton).PerformClick();
+                        }
+                    if (text == null || fileName == null) answer = (string)text ?? fileName;
                     }));
                 };
             timer.Start();
