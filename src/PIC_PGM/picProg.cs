@@ -741,6 +741,7 @@ namespace PIC_PGM
                         port.StopBits = StopBits.One;
                         port.ReadTimeout = 1000;
                         port.WriteTimeout = 1000;
+                        port.DataReceived -= new SerialDataReceivedEventHandler(DataReceivedHandler);
                         port.DataReceived += new SerialDataReceivedEventHandler(DataReceivedHandler);
                         port.Open();
                         port.DtrEnable = false;
@@ -1182,7 +1183,7 @@ namespace PIC_PGM
                 if (common_buff.Length < f_size)
                     {
                     int new_length_clear = 0;
-                    new_length_clear = config1 + 0x1F;
+                    new_length_clear = Math.Max(config1 + 0x1F, f_size);
                     byte[] arr = new byte[new_length_clear];
                     for (int i = 0; i < new_length_clear; i++) arr[i] = 0xFF;
                     for (int i = 0; i < common_buff.Length; i++) arr[i] = common_buff[i];
@@ -1433,7 +1434,7 @@ namespace PIC_PGM
                 {
                 string line = null;
                 string last_addr = "";
-                bool upr_init = false;
+                int upr_addr = 0;
                 int err = 0;
                 if (saveFile.ShowDialog() == DialogResult.OK)
                     {
@@ -1456,11 +1457,11 @@ namespace PIC_PGM
                         }
                     else
                         {
-                        if ((code_cntr > 0xFFFF) && (upr_init == false))
+                        if ((code_cntr >> 16) != upr_addr)
                             {
                             line = ":02000004" + hbyteToString(Convert.ToByte((code_cntr >> 24) & 0xFF)) + hbyteToString(Convert.ToByte((code_cntr >> 16) & 0xFF));
                             line += hbyteToString(calcCRC(line));
-                            upr_init = true;
+                            upr_addr = code_cntr >> 16;
                             fileSW.WriteLine(line);
                             }
                         line = ":10" + hbyteToString(Convert.ToByte((code_cntr >> 8) & 0xFF)) + hbyteToString(Convert.ToByte((code_cntr >> 0) & 0xFF)) + "00";

@@ -37,6 +37,12 @@ namespace PIC_PGM.Tests
             return (T)typeof(picProg).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Form);
             }
 
+        // Stands for a model that pic.xml does not list, such as one with no config words or more flash.
+        public void Set(string field, object value)
+            {
+            typeof(picProg).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Form, value);
+            }
+
         public string Text(string control)
             {
             return Get<Control>(control).Text;
@@ -77,9 +83,15 @@ namespace PIC_PGM.Tests
                     }));
                 };
             timer.Start();
-            Click(button);
-            WaitFor(() => answer != null);
-            timer.Dispose();
+            try
+                {
+                Click(button);
+                WaitFor(() => answer != null);
+                }
+            finally
+                {
+                timer.Dispose();
+                }
             return answer;
             }
 

@@ -1,5 +1,7 @@
+using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -50,6 +52,13 @@ namespace PIC_PGM.Tests
                 ports.Text = "COM7";
                 Assert.Equal("Ошибка открытия COM порта", app.ClickAnswering("OpenBTN"));
                 Assert.Equal("Open", app.Text("OpenBTN"));
+
+                // However often it is opened, one handler reads the frames.
+                ports.Text = "COM1";
+                app.Click("OpenBTN");
+                object port = app.Get<object>("port");
+                var handlers = (Delegate)port.GetType().GetField("DataReceived", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(port);
+                Assert.Single(handlers.GetInvocationList());
                 }
             }
 
@@ -184,6 +193,20 @@ namespace PIC_PGM.Tests
                 app.ClickAnswering("LoadBTN", Path.GetFullPath("saved.hex"));
                 Assert.Equal(read, boxes.Select(app.Text));
                 Assert.Contains("0000000  EF D0 F0 FF", read[0]);
+                }
+            using (var app = Connected("PIC18F452"))
+                {
+                // A chip with 256 KB of flash: each 64 KB above the first gets its own extended address.
+                app.Set("f_size", 262144);
+                app.LoadHex("big.hex", new[] { ":020000040001F9", ":040010005566778832", ":020000040002F8", ":040010001122334442", ":00000001FF" });
+                Write(app);
+                Read(app, "Conf7TB");
+                File.Delete("saved.hex");
+                app.ClickAnswering("button2", Path.GetFullPath("saved.hex"));
+                app.Get<TextBox>("CodeTB").Text = "";
+                app.ClickAnswering("LoadBTN", Path.GetFullPath("saved.hex"));
+                Assert.Contains("0010010  55 66 77 88 FF FF", app.Text("CodeTB"));
+                Assert.Contains("0020010  11 22 33 44 FF FF", app.Text("CodeTB"));
                 }
             }
         }

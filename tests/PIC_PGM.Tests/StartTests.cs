@@ -52,6 +52,14 @@ namespace PIC_PGM.Tests
                 Assert.Contains("0000000  01 02 03 04 05 06 07 08 FF FF FF FF FF FF FF FF", app.Text("EepromTB"));
                 Assert.Equal("3F4A", app.Text("Conf1TB"));
                 }
+            using (var app = new FormDriver("PIC16F628A"))
+                {
+                // A small HEX for a model with no config words still fills the whole flash.
+                app.Set("config1", -1);
+                app.LoadHex("small.hex", new[] { ":080000000528FFFF0130831603", ":00000001FF" });
+                Assert.Contains("0000000  05 28 FF 3F 01 30 83 16", app.Text("CodeTB"));
+                Assert.Contains("0000FF0  FF 3F FF 3F", app.Text("CodeTB"));
+                }
             }
 
         [Fact]
