@@ -50,7 +50,7 @@ namespace PIC_PGM
             this.label11 = new System.Windows.Forms.Label();
             this.label12 = new System.Windows.Forms.Label();
             this.LoadBTN = new System.Windows.Forms.Button();
-            this.button2 = new System.Windows.Forms.Button();
+            this.SaveBTN = new System.Windows.Forms.Button();
             this.WriteBTN = new System.Windows.Forms.Button();
             this.EraseBTN = new System.Windows.Forms.Button();
             this.VerifyBTN = new System.Windows.Forms.Button();
@@ -360,15 +360,15 @@ namespace PIC_PGM
             this.LoadBTN.UseVisualStyleBackColor = true;
             this.LoadBTN.Click += new System.EventHandler(this.LoadBTN_Click);
             // 
-            // button2
+            // SaveBTN
             // 
-            this.button2.Location = new System.Drawing.Point(433, 425);
-            this.button2.Name = "button2";
-            this.button2.Size = new System.Drawing.Size(73, 29);
-            this.button2.TabIndex = 34;
-            this.button2.Text = "Save";
-            this.button2.UseVisualStyleBackColor = true;
-            this.button2.Click += new System.EventHandler(this.button2_Click);
+            this.SaveBTN.Location = new System.Drawing.Point(433, 425);
+            this.SaveBTN.Name = "SaveBTN";
+            this.SaveBTN.Size = new System.Drawing.Size(73, 29);
+            this.SaveBTN.TabIndex = 34;
+            this.SaveBTN.Text = "Save";
+            this.SaveBTN.UseVisualStyleBackColor = true;
+            this.SaveBTN.Click += new System.EventHandler(this.SaveBTN_Click);
             // 
             // WriteBTN
             // 
@@ -457,7 +457,7 @@ namespace PIC_PGM
             this.Controls.Add(this.VerifyBTN);
             this.Controls.Add(this.EraseBTN);
             this.Controls.Add(this.WriteBTN);
-            this.Controls.Add(this.button2);
+            this.Controls.Add(this.SaveBTN);
             this.Controls.Add(this.LoadBTN);
             this.Controls.Add(this.label12);
             this.Controls.Add(this.label11);
@@ -534,7 +534,7 @@ namespace PIC_PGM
         private System.Windows.Forms.Label label11;
         private System.Windows.Forms.Label label12;
         private System.Windows.Forms.Button LoadBTN;
-        private System.Windows.Forms.Button button2;
+        private System.Windows.Forms.Button SaveBTN;
         private System.Windows.Forms.Button WriteBTN;
         private System.Windows.Forms.Button EraseBTN;
         private System.Windows.Forms.Button VerifyBTN;

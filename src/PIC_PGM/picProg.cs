@@ -1427,7 +1427,7 @@ namespace PIC_PGM
                 }
             }
 
-        private void button2_Click(object sender, EventArgs e)
+        private void SaveBTN_Click(object sender, EventArgs e)
         { //Сохранение
 
             if (codeR_buf != null)

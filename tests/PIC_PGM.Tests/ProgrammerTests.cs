@@ -179,7 +179,7 @@ namespace PIC_PGM.Tests
             {
             using (var app = Connected("PIC18F452"))
                 {
-                app.Click("button2");
+                app.Click("SaveBTN");
                 Assert.Equal("Нечего сохранять(((", app.Text("ConsoleTB"));
 
                 app.LoadHex("save18.hex", FormDriver.Pic18Hex);
@@ -188,7 +188,7 @@ namespace PIC_PGM.Tests
                 string[] boxes = { "CodeTB", "EepromTB", "Conf1TB", "Conf2TB", "Conf3TB", "Conf4TB", "Conf5TB", "Conf6TB", "Conf7TB" };
                 string[] read = boxes.Select(app.Text).ToArray();
                 File.Delete("saved.hex");
-                app.ClickAnswering("button2", Path.GetFullPath("saved.hex"));
+                app.ClickAnswering("SaveBTN", Path.GetFullPath("saved.hex"));
                 foreach (string box in boxes) app.Get<TextBox>(box).Text = "";
                 app.ClickAnswering("LoadBTN", Path.GetFullPath("saved.hex"));
                 Assert.Equal(read, boxes.Select(app.Text));
@@ -202,7 +202,7 @@ namespace PIC_PGM.Tests
                 Write(app);
                 Read(app, "Conf7TB");
                 File.Delete("saved.hex");
-                app.ClickAnswering("button2", Path.GetFullPath("saved.hex"));
+                app.ClickAnswering("SaveBTN", Path.GetFullPath("saved.hex"));
                 app.Get<TextBox>("CodeTB").Text = "";
                 app.ClickAnswering("LoadBTN", Path.GetFullPath("saved.hex"));
                 Assert.Contains("0010010  55 66 77 88 FF FF", app.Text("CodeTB"));
