@@ -246,8 +246,8 @@ namespace PIC_PGM
         private static string hbyteToString(byte data)
             {
             string[] hex_val = { "0", "1", "2", "3", "4", "5", "6", "7", "8", "9", "A", "B", "C", "D", "E", "F" };
-            return hex_val[Convert.ToInt32(data >> 4)]
-                 + hex_val[Convert.ToInt32(data & 0x0F)];
+            return hex_val[data >> 4]
+                 + hex_val[data & 0x0F];
             }
         private void print_array(byte[] arr, int tb)
             {
@@ -304,8 +304,8 @@ namespace PIC_PGM
                     port.Read(inBuf, 0, port.BytesToRead);
                     return;
                     }
-                while (port.BytesToRead < Convert.ToInt32(inBuf[1])) ;
-                port.Read(inBuf, 3, Convert.ToInt32(inBuf[1]));
+                while (port.BytesToRead < inBuf[1]) ;
+                port.Read(inBuf, 3, inBuf[1]);
                 frame_processor();
                 }
             catch (Exception)
@@ -332,7 +332,7 @@ namespace PIC_PGM
                     }
 
                 // read id
-                case (byte)0xA0:
+                case 0xA0:
                     {
                     string tmp = "0x" + hbyteToString(inBuf[3]) + hbyteToString(inBuf[4]);
 
@@ -347,7 +347,7 @@ namespace PIC_PGM
                     break;
                     }
                 // read code
-                case (byte)0xA1:
+                case 0xA1:
                     {
                     for (int i = 0; i < 128; i += 2)
                         {
@@ -381,7 +381,7 @@ namespace PIC_PGM
                     break;
                     }
                 // erase resp
-                case (byte)0xA2:
+                case 0xA2:
                     {
                     this.ConsoleTB.Invoke(new MethodInvoker(delegate
                     {
@@ -390,7 +390,7 @@ namespace PIC_PGM
                     break;
                     }
                 // read conf resp
-                case (byte)0xA3:
+                case 0xA3:
                     {
                     if (config1 != -1)
                         {
@@ -451,7 +451,7 @@ namespace PIC_PGM
                     break;
                     }
                 // write conf resp
-                case (byte)0xA4:
+                case 0xA4:
                     {
                     this.ConsoleTB.Invoke(new MethodInvoker(delegate
                     {
@@ -460,7 +460,7 @@ namespace PIC_PGM
                     break;
                     }
                 // write code resp
-                case (byte)0xA6:
+                case 0xA6:
                     {
                     if (main_counter < codeW_buf.Length)
                         {
@@ -558,7 +558,7 @@ namespace PIC_PGM
                         }
                     break;
                     }
-                case (byte)0xA8:
+                case 0xA8:
                     {
                     if (main_counter < dataW_buf.Length)
                         {
@@ -642,7 +642,7 @@ namespace PIC_PGM
                     break;
                     }
                 // read data resp
-                case (byte)0xA9:
+                case 0xA9:
                     {
                     for (int i = 0; i < 64; i++)
                         {
@@ -674,12 +674,12 @@ namespace PIC_PGM
                     break;
                     }
                 // empty answer
-                case (byte)0xAF:
+                case 0xAF:
                     {
                     break;
                     }
                 // read oscal answer
-                case (byte)0xAB:
+                case 0xAB:
                     {
                     if (oscal1 != -1)
                         {
@@ -705,7 +705,7 @@ namespace PIC_PGM
                     break;
                     }
                 // write oscal answer
-                case (byte)0xAC:
+                case 0xAC:
                     {
                     this.ConsoleTB.Invoke(new MethodInvoker(delegate
                     {
@@ -830,7 +830,7 @@ namespace PIC_PGM
                                 if ((childnode.InnerText ?? "") != "0")
                                     {
                                     string tmp = childnode.InnerText ?? "";
-                                    ee_begin = Convert.ToInt32((strToByte(tmp.Substring(4, 2))) | (strToByte(tmp.Substring(2, 2)) << 8) | (strToByte(tmp.Substring(0, 2)) << 16)) * 2;
+                                    ee_begin = (strToByte(tmp.Substring(4, 2)) | (strToByte(tmp.Substring(2, 2)) << 8) | (strToByte(tmp.Substring(0, 2)) << 16)) * 2;
                                     }
                                 }
 
@@ -843,7 +843,7 @@ namespace PIC_PGM
                                 string tmp = childnode.InnerText ?? "";
                                 if (tmp != "none")
                                     {
-                                    config1 = Convert.ToInt32((strToByte(tmp.Substring(4, 2))) | (strToByte(tmp.Substring(2, 2)) << 8) | (strToByte(tmp.Substring(0, 2)) << 16)) * 2;
+                                    config1 = (strToByte(tmp.Substring(4, 2)) | (strToByte(tmp.Substring(2, 2)) << 8) | (strToByte(tmp.Substring(0, 2)) << 16)) * 2;
                                     Conf1TB.Enabled = true;
                                     }
                                 else
@@ -858,7 +858,7 @@ namespace PIC_PGM
                                 string tmp = childnode.InnerText ?? "";
                                 if (tmp != "none")
                                     {
-                                    config2 = Convert.ToInt32((strToByte(tmp.Substring(4, 2))) | (strToByte(tmp.Substring(2, 2)) << 8) | (strToByte(tmp.Substring(0, 2)) << 16)) * 2;
+                                    config2 = (strToByte(tmp.Substring(4, 2)) | (strToByte(tmp.Substring(2, 2)) << 8) | (strToByte(tmp.Substring(0, 2)) << 16)) * 2;
                                     Conf2TB.Enabled = true;
                                     }
                                 else
@@ -873,7 +873,7 @@ namespace PIC_PGM
                                 string tmp = childnode.InnerText ?? "";
                                 if (tmp != "none")
                                     {
-                                    config3 = Convert.ToInt32((strToByte(tmp.Substring(4, 2))) | (strToByte(tmp.Substring(2, 2)) << 8) | (strToByte(tmp.Substring(0, 2)) << 16)) * 2;
+                                    config3 = (strToByte(tmp.Substring(4, 2)) | (strToByte(tmp.Substring(2, 2)) << 8) | (strToByte(tmp.Substring(0, 2)) << 16)) * 2;
                                     Conf3TB.Enabled = true;
                                     }
                                 else
@@ -888,7 +888,7 @@ namespace PIC_PGM
                                 string tmp = childnode.InnerText ?? "";
                                 if (tmp != "none")
                                     {
-                                    config4 = Convert.ToInt32((strToByte(tmp.Substring(4, 2))) | (strToByte(tmp.Substring(2, 2)) << 8) | (strToByte(tmp.Substring(0, 2)) << 16)) * 2;
+                                    config4 = (strToByte(tmp.Substring(4, 2)) | (strToByte(tmp.Substring(2, 2)) << 8) | (strToByte(tmp.Substring(0, 2)) << 16)) * 2;
                                     Conf4TB.Enabled = true;
                                     }
                                 else
@@ -903,7 +903,7 @@ namespace PIC_PGM
                                 string tmp = childnode.InnerText ?? "";
                                 if (tmp != "none")
                                     {
-                                    config5 = Convert.ToInt32((strToByte(tmp.Substring(4, 2))) | (strToByte(tmp.Substring(2, 2)) << 8) | (strToByte(tmp.Substring(0, 2)) << 16)) * 2;
+                                    config5 = (strToByte(tmp.Substring(4, 2)) | (strToByte(tmp.Substring(2, 2)) << 8) | (strToByte(tmp.Substring(0, 2)) << 16)) * 2;
                                     Conf5TB.Enabled = true;
                                     }
                                 else
@@ -918,7 +918,7 @@ namespace PIC_PGM
                                 string tmp = childnode.InnerText ?? "";
                                 if (tmp != "none")
                                     {
-                                    config6 = Convert.ToInt32((strToByte(tmp.Substring(4, 2))) | (strToByte(tmp.Substring(2, 2)) << 8) | (strToByte(tmp.Substring(0, 2)) << 16)) * 2;
+                                    config6 = (strToByte(tmp.Substring(4, 2)) | (strToByte(tmp.Substring(2, 2)) << 8) | (strToByte(tmp.Substring(0, 2)) << 16)) * 2;
                                     Conf6TB.Enabled = true;
                                     }
                                 else
@@ -933,7 +933,7 @@ namespace PIC_PGM
                                 string tmp = childnode.InnerText ?? "";
                                 if (tmp != "none")
                                     {
-                                    config7 = Convert.ToInt32((strToByte(tmp.Substring(4, 2))) | (strToByte(tmp.Substring(2, 2)) << 8) | (strToByte(tmp.Substring(0, 2)) << 16)) * 2;
+                                    config7 = (strToByte(tmp.Substring(4, 2)) | (strToByte(tmp.Substring(2, 2)) << 8) | (strToByte(tmp.Substring(0, 2)) << 16)) * 2;
                                     Conf7TB.Enabled = true;
                                     }
                                 else
@@ -948,7 +948,7 @@ namespace PIC_PGM
                                 string tmp = childnode.InnerText ?? "";
                                 if (tmp != "none")
                                     {
-                                    oscal1 = Convert.ToInt32((strToByte(tmp.Substring(4, 2))) | (strToByte(tmp.Substring(2, 2)) << 8) | (strToByte(tmp.Substring(0, 2)) << 16));
+                                    oscal1 = strToByte(tmp.Substring(4, 2)) | (strToByte(tmp.Substring(2, 2)) << 8) | (strToByte(tmp.Substring(0, 2)) << 16);
                                     Oscal1TB.Enabled = true;
                                     }
                                 else
@@ -963,7 +963,7 @@ namespace PIC_PGM
                                 string tmp = childnode.InnerText ?? "";
                                 if (tmp != "none")
                                     {
-                                    oscal2 = Convert.ToInt32((strToByte(tmp.Substring(4, 2))) | (strToByte(tmp.Substring(2, 2)) << 8) | (strToByte(tmp.Substring(0, 2)) << 16));
+                                    oscal2 = strToByte(tmp.Substring(4, 2)) | (strToByte(tmp.Substring(2, 2)) << 8) | (strToByte(tmp.Substring(0, 2)) << 16);
                                     Oscal2TB.Enabled = true;
                                     }
                                 else
@@ -978,7 +978,7 @@ namespace PIC_PGM
                                 string tmp = childnode.InnerText ?? "";
                                 if (tmp != "none")
                                     {
-                                    oscal3 = Convert.ToInt32((strToByte(tmp.Substring(4, 2))) | (strToByte(tmp.Substring(2, 2)) << 8) | (strToByte(tmp.Substring(0, 2)) << 16));
+                                    oscal3 = strToByte(tmp.Substring(4, 2)) | (strToByte(tmp.Substring(2, 2)) << 8) | (strToByte(tmp.Substring(0, 2)) << 16);
                                     Oscal3TB.Enabled = true;
                                     }
                                 else
@@ -995,7 +995,7 @@ namespace PIC_PGM
                             if (childnode.Name == "word")
                                 {
                                 string tmp = childnode.InnerText ?? "";
-                                code_word = Convert.ToInt32((strToByte(tmp.Substring(2, 2))) | (strToByte(tmp.Substring(0, 2)) << 8));
+                                code_word = strToByte(tmp.Substring(2, 2)) | (strToByte(tmp.Substring(0, 2)) << 8);
                                 }
                             }
                         }
@@ -1125,17 +1125,17 @@ namespace PIC_PGM
                             {
                             if (fileLine.Substring(7, 2) == "04")
                                 {
-                                upr_addr = Convert.ToInt32((strToByte(fileLine.Substring(9, 2)) << 8) | (strToByte(fileLine.Substring(11, 2))));
+                                upr_addr = (strToByte(fileLine.Substring(9, 2)) << 8) | strToByte(fileLine.Substring(11, 2));
                                 upr_addr <<= 16;
                                 }
                             if (fileLine.Substring(7, 2) == "00")
                                 {
-                                last_addr = Convert.ToInt32((strToByte(fileLine.Substring(3, 2)) << 8) | (strToByte(fileLine.Substring(5, 2))));
+                                last_addr = (strToByte(fileLine.Substring(3, 2)) << 8) | strToByte(fileLine.Substring(5, 2));
                                 last_addr |= upr_addr;
                                 if (last_addr >= offset_addr)
                                     {
                                     offset_addr = last_addr;
-                                    last_addr_8 = Convert.ToInt32(strToByte(fileLine.Substring(1, 2)));
+                                    last_addr_8 = strToByte(fileLine.Substring(1, 2));
                                     }
                                 }
                             }
@@ -1155,7 +1155,7 @@ namespace PIC_PGM
                             {
                             if (fileLine.Substring(7, 2) == "04")
                                 {
-                                offset_addr = Convert.ToInt32((strToByte(fileLine.Substring(9, 2)) << 8) | (strToByte(fileLine.Substring(11, 2))));
+                                offset_addr = (strToByte(fileLine.Substring(9, 2)) << 8) | strToByte(fileLine.Substring(11, 2));
                                 }
                             if (fileLine.Substring(7, 2) == "00")
                                 {
@@ -1409,7 +1409,7 @@ namespace PIC_PGM
                 if (dataCompareEnable && (dataW_buf != null))
                     {
                     int err_data = 0;
-                    for (int i = 0; i < (dataW_buf).Length; i++)
+                    for (int i = 0; i < dataW_buf.Length; i++)
                         {
                         if (dataR_buf[i] != dataW_buf[i]) err_data++;
                         }
@@ -1546,13 +1546,13 @@ namespace PIC_PGM
                         }
                     if (ee_type == 2)
                         {
-                        for (int data_cntr = 0; data_cntr < (ee_size) * 2; data_cntr += 0x10)
+                        for (int data_cntr = 0; data_cntr < ee_size * 2; data_cntr += 0x10)
                             {
                             line = ":10" + hbyteToString(Convert.ToByte(((data_cntr + ee_begin) >> 8) & 0xFF))
                                          + hbyteToString(Convert.ToByte(((data_cntr + ee_begin) >> 0) & 0xFF)) + "00";
                             for (int i = 0; i < 0x08; i++)
                                 {
-                                line += hbyteToString(dataR_buf[(data_cntr) / 2 + i]);
+                                line += hbyteToString(dataR_buf[data_cntr / 2 + i]);
                                 line += "00";
                                 }
                             line += hbyteToString(calcCRC(line));
@@ -1576,7 +1576,7 @@ namespace PIC_PGM
             string str = hx.Substring(1, hx.Length - 1);
             for (int i = 0; i < str.Length; i += 2)
                 {
-                crc += Convert.ToInt32(strToByte(str.Substring(i, 2)));
+                crc += strToByte(str.Substring(i, 2));
                 }
             crc &= 0xFF;
             return Convert.ToByte((0x100 - crc) & 0xFF);
