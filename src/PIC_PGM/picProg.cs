@@ -51,9 +51,6 @@ namespace PIC_PGM
         string filePath;
         OpenFileDialog openFile = new OpenFileDialog();
         SaveFileDialog saveFile = new SaveFileDialog();
-        
-        DateTime startTime = new DateTime();
-        DateTime stopTime = new DateTime();
 
 
         public picProg()
@@ -75,7 +72,7 @@ namespace PIC_PGM
                 XmlNode attrMod = xnode.Attributes.GetNamedItem("model");
                 if (attrMod != null)
                     {
-                    ModelCB.Items.Add(attrMod.Value ?? "");
+                    ModelCB.Items.Add(attrMod.Value);
                     }
                 }
 
@@ -797,50 +794,50 @@ namespace PIC_PGM
                 XmlNode attrMod = xnode.Attributes.GetNamedItem("model");
                 if (attrMod != null)
                     {
-                    if ((attrMod.Value ?? "") == ModelCB.Text)
+                    if (attrMod.Value == ModelCB.Text)
                         {
                         foreach (XmlNode childnode in xnode.ChildNodes)
                             {
                             if (childnode.Name == "id")
                                 {
-                                devId = childnode.InnerText ?? "";
+                                devId = childnode.InnerText;
                                 }
                             if (childnode.Name == "type")
                                 {
-                                device = Convert.ToInt32(childnode.InnerText ?? "");
+                                device = Convert.ToInt32(childnode.InnerText);
                                 }
                             if (childnode.Name == "f_size")
                                 {
-                                f_size = Convert.ToInt32(childnode.InnerText ?? "");
+                                f_size = Convert.ToInt32(childnode.InnerText);
                                 }
                             if (childnode.Name == "f_psize")
                                 {
-                                f_psize = Convert.ToInt32(childnode.InnerText ?? "");
+                                f_psize = Convert.ToInt32(childnode.InnerText);
                                 }
                             if (childnode.Name == "ee_size")
                                 {
-                                ee_size = Convert.ToInt32(childnode.InnerText ?? "");
+                                ee_size = Convert.ToInt32(childnode.InnerText);
                                 }
                             if (childnode.Name == "f_start")
                                 {
-                                f_begin = Convert.ToInt32(childnode.InnerText ?? "");
+                                f_begin = Convert.ToInt32(childnode.InnerText);
                                 }
                             if (childnode.Name == "ee_start")
                                 {
-                                if ((childnode.InnerText ?? "") != "0")
+                                if (childnode.InnerText != "0")
                                     {
-                                    string tmp = childnode.InnerText ?? "";
+                                    string tmp = childnode.InnerText;
                                     ee_begin = (strToByte(tmp.Substring(4, 2)) | (strToByte(tmp.Substring(2, 2)) << 8) | (strToByte(tmp.Substring(0, 2)) << 16)) * 2;
                                     }
                                 }
 
                             if (childnode.Name == "ee_type")
                                 {
-                                ee_type = Convert.ToInt32(childnode.InnerText ?? "");
+                                ee_type = Convert.ToInt32(childnode.InnerText);
                                 }
                             if (childnode.Name == "conf1")
                                 {
-                                string tmp = childnode.InnerText ?? "";
+                                string tmp = childnode.InnerText;
                                 if (tmp != "none")
                                     {
                                     config1 = (strToByte(tmp.Substring(4, 2)) | (strToByte(tmp.Substring(2, 2)) << 8) | (strToByte(tmp.Substring(0, 2)) << 16)) * 2;
@@ -855,7 +852,7 @@ namespace PIC_PGM
                                 }
                             if (childnode.Name == "conf2")
                                 {
-                                string tmp = childnode.InnerText ?? "";
+                                string tmp = childnode.InnerText;
                                 if (tmp != "none")
                                     {
                                     config2 = (strToByte(tmp.Substring(4, 2)) | (strToByte(tmp.Substring(2, 2)) << 8) | (strToByte(tmp.Substring(0, 2)) << 16)) * 2;
@@ -870,7 +867,7 @@ namespace PIC_PGM
                                 }
                             if (childnode.Name == "conf3")
                                 {
-                                string tmp = childnode.InnerText ?? "";
+                                string tmp = childnode.InnerText;
                                 if (tmp != "none")
                                     {
                                     config3 = (strToByte(tmp.Substring(4, 2)) | (strToByte(tmp.Substring(2, 2)) << 8) | (strToByte(tmp.Substring(0, 2)) << 16)) * 2;
@@ -885,7 +882,7 @@ namespace PIC_PGM
                                 }
                             if (childnode.Name == "conf4")
                                 {
-                                string tmp = childnode.InnerText ?? "";
+                                string tmp = childnode.InnerText;
                                 if (tmp != "none")
                                     {
                                     config4 = (strToByte(tmp.Substring(4, 2)) | (strToByte(tmp.Substring(2, 2)) << 8) | (strToByte(tmp.Substring(0, 2)) << 16)) * 2;
@@ -900,7 +897,7 @@ namespace PIC_PGM
                                 }
                             if (childnode.Name == "conf5")
                                 {
-                                string tmp = childnode.InnerText ?? "";
+                                string tmp = childnode.InnerText;
                                 if (tmp != "none")
                                     {
                                     config5 = (strToByte(tmp.Substring(4, 2)) | (strToByte(tmp.Substring(2, 2)) << 8) | (strToByte(tmp.Substring(0, 2)) << 16)) * 2;
@@ -915,7 +912,7 @@ namespace PIC_PGM
                                 }
                             if (childnode.Name == "conf6")
                                 {
-                                string tmp = childnode.InnerText ?? "";
+                                string tmp = childnode.InnerText;
                                 if (tmp != "none")
                                     {
                                     config6 = (strToByte(tmp.Substring(4, 2)) | (strToByte(tmp.Substring(2, 2)) << 8) | (strToByte(tmp.Substring(0, 2)) << 16)) * 2;
@@ -930,7 +927,7 @@ namespace PIC_PGM
                                 }
                             if (childnode.Name == "conf7")
                                 {
-                                string tmp = childnode.InnerText ?? "";
+                                string tmp = childnode.InnerText;
                                 if (tmp != "none")
                                     {
                                     config7 = (strToByte(tmp.Substring(4, 2)) | (strToByte(tmp.Substring(2, 2)) << 8) | (strToByte(tmp.Substring(0, 2)) << 16)) * 2;
@@ -945,7 +942,7 @@ namespace PIC_PGM
                                 }
                             if (childnode.Name == "oscal1")
                                 {
-                                string tmp = childnode.InnerText ?? "";
+                                string tmp = childnode.InnerText;
                                 if (tmp != "none")
                                     {
                                     oscal1 = strToByte(tmp.Substring(4, 2)) | (strToByte(tmp.Substring(2, 2)) << 8) | (strToByte(tmp.Substring(0, 2)) << 16);
@@ -960,7 +957,7 @@ namespace PIC_PGM
                                 }
                             if (childnode.Name == "oscal2")
                                 {
-                                string tmp = childnode.InnerText ?? "";
+                                string tmp = childnode.InnerText;
                                 if (tmp != "none")
                                     {
                                     oscal2 = strToByte(tmp.Substring(4, 2)) | (strToByte(tmp.Substring(2, 2)) << 8) | (strToByte(tmp.Substring(0, 2)) << 16);
@@ -975,7 +972,7 @@ namespace PIC_PGM
                                 }
                             if (childnode.Name == "oscal3")
                                 {
-                                string tmp = childnode.InnerText ?? "";
+                                string tmp = childnode.InnerText;
                                 if (tmp != "none")
                                     {
                                     oscal3 = strToByte(tmp.Substring(4, 2)) | (strToByte(tmp.Substring(2, 2)) << 8) | (strToByte(tmp.Substring(0, 2)) << 16);
@@ -990,11 +987,11 @@ namespace PIC_PGM
                                 }
                             if (childnode.Name == "delay")
                                 {
-                                wr_delay = Convert.ToInt32(childnode.InnerText ?? "");
+                                wr_delay = Convert.ToInt32(childnode.InnerText);
                                 }
                             if (childnode.Name == "word")
                                 {
-                                string tmp = childnode.InnerText ?? "";
+                                string tmp = childnode.InnerText;
                                 code_word = strToByte(tmp.Substring(2, 2)) | (strToByte(tmp.Substring(0, 2)) << 8);
                                 }
                             }
