@@ -80,8 +80,7 @@ namespace PIC_PGM
                 {
 
                 StreamReader streamReader = new StreamReader("settings.txt");
-                string line = null;
-                line = streamReader.ReadLine();
+                string line = streamReader.ReadLine();
                 streamReader.Close();
                 if (line != null) ModelCB.Text = line;
 
@@ -1116,7 +1115,6 @@ namespace PIC_PGM
                         int last_addr_8 = 0;
                         int last_addr = 0;
                         int upr_addr = 0;
-                        tmp = 0;
                         string fileLine;
                         while ((fileLine = fileSR.ReadLine()) != null)
                             {
@@ -1145,8 +1143,7 @@ namespace PIC_PGM
                             {
                             common_buff[i] = 0xFF;
                             }
-                        StreamReader fileSR2;
-                        fileSR2 = new StreamReader(filePath);
+                        StreamReader fileSR2 = new StreamReader(filePath);
                         offset_addr = 0;
                         while ((fileLine = fileSR2.ReadLine()) != null)
                             {
@@ -1179,13 +1176,11 @@ namespace PIC_PGM
                 if (common_buff == null) return;
                 if (common_buff.Length < f_size)
                     {
-                    int new_length_clear = 0;
-                    new_length_clear = Math.Max(config1 + 0x1F, f_size);
+                    int new_length_clear = Math.Max(config1 + 0x1F, f_size);
                     byte[] arr = new byte[new_length_clear];
                     for (int i = 0; i < new_length_clear; i++) arr[i] = 0xFF;
                     for (int i = 0; i < common_buff.Length; i++) arr[i] = common_buff[i];
-                    common_buff = new byte[arr.Length];
-                    for (int i = 0; i < common_buff.Length; i++) common_buff[i] = arr[i];
+                    common_buff = arr;
                     }
                 conf_or = Convert.ToByte(code_word >> 8);
                 codeW_buf = new byte[f_size];
@@ -1201,8 +1196,7 @@ namespace PIC_PGM
                     byte[] arr = new byte[new_length];
                     for (int i = 0; i < new_length; i++) arr[i] = 0xFF;
                     for (int i = 0; i < common_buff.Length; i++) arr[i] = common_buff[i];
-                    common_buff = new byte[new_length];
-                    for (int i = 0; i < new_length; i++) common_buff[i] = arr[i];
+                    common_buff = arr;
 
                     dataW_buf = new byte[ee_size];
                     if (ee_type == 2)
@@ -1438,8 +1432,7 @@ namespace PIC_PGM
                     filePath = saveFile.FileName;
                     }
                 else return;
-                FileStream fs;
-                fs = new FileStream(filePath, FileMode.OpenOrCreate);
+                FileStream fs = new FileStream(filePath, FileMode.OpenOrCreate);
                 fs.Close();
                 StreamWriter fileSW = new StreamWriter(filePath, false);
                 line = ":020000040000FA";
