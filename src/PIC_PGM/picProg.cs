@@ -1102,7 +1102,7 @@ namespace PIC_PGM
                 {
 
                 int tmp;
-                byte conf_or;
+                byte code_mask_hi;
                 if (openFile.ShowDialog() == DialogResult.OK)
                     {
                     filePath = openFile.FileName;
@@ -1112,7 +1112,7 @@ namespace PIC_PGM
                         //find out final size
                         StreamReader fileSR = new StreamReader(filePath);
                         int offset_addr = 0;
-                        int last_addr_8 = 0;
+                        int last_len = 0;
                         int last_addr = 0;
                         int upr_addr = 0;
                         string fileLine;
@@ -1130,12 +1130,12 @@ namespace PIC_PGM
                                 if (last_addr >= offset_addr)
                                     {
                                     offset_addr = last_addr;
-                                    last_addr_8 = strToByte(fileLine.Substring(1, 2));
+                                    last_len = strToByte(fileLine.Substring(1, 2));
                                     }
                                 }
                             }
                         fileSR.Close();
-                        tmp = offset_addr + last_addr_8;
+                        tmp = offset_addr + last_len;
                         if ((tmp % 16) > 0) tmp += (16 - (tmp % 16));
                         common_buff = new byte[tmp];
 
@@ -1153,13 +1153,13 @@ namespace PIC_PGM
                                 }
                             if (fileLine.Substring(7, 2) == "00")
                                 {
-                                byte arr_num = strToByte(fileLine.Substring(1, 2));
-                                int diapasone = strToByte(fileLine.Substring(5, 2)) | (strToByte(fileLine.Substring(3, 2)) << 8);
-                                diapasone |= (offset_addr << 16);
-                                fileLine = fileLine.Substring(9, arr_num * 2);
-                                for (int i = 0; i < arr_num; i++)
+                                byte rec_len = strToByte(fileLine.Substring(1, 2));
+                                int rec_addr = strToByte(fileLine.Substring(5, 2)) | (strToByte(fileLine.Substring(3, 2)) << 8);
+                                rec_addr |= (offset_addr << 16);
+                                fileLine = fileLine.Substring(9, rec_len * 2);
+                                for (int i = 0; i < rec_len; i++)
                                     {
-                                    common_buff[diapasone + i] = strToByte(fileLine.Substring(i * 2, 2));
+                                    common_buff[rec_addr + i] = strToByte(fileLine.Substring(i * 2, 2));
                                     }
                                 }
                             }
@@ -1182,12 +1182,12 @@ namespace PIC_PGM
                     for (int i = 0; i < common_buff.Length; i++) arr[i] = common_buff[i];
                     common_buff = arr;
                     }
-                conf_or = Convert.ToByte(code_word >> 8);
+                code_mask_hi = Convert.ToByte(code_word >> 8);
                 codeW_buf = new byte[f_size];
                 for (int i = 0; i < f_size; i += 2)
                     {
                     codeW_buf[i] = common_buff[i + f_begin];
-                    codeW_buf[i + 1] = Convert.ToByte(common_buff[i + f_begin + 1] & conf_or);
+                    codeW_buf[i + 1] = Convert.ToByte(common_buff[i + f_begin + 1] & code_mask_hi);
                     }
                 print_array(codeW_buf, 0);
                 if (ee_size > 0)
@@ -1424,9 +1424,9 @@ namespace PIC_PGM
             if (codeR_buf != null)
                 {
                 string line = null;
-                string last_addr = "";
+                string conf_len = "";
                 int upr_addr = 0;
-                int err = 0;
+                int blank = 0;
                 if (saveFile.ShowDialog() == DialogResult.OK)
                     {
                     filePath = saveFile.FileName;
@@ -1439,10 +1439,10 @@ namespace PIC_PGM
                 fileSW.WriteLine(line);
                 for (int code_cntr = 0; code_cntr < codeR_buf.Length; )
                     {
-                    err = 0;
+                    blank = 0;
                     for (int i = 0; i < 0x10; i++)
-                        if (codeR_buf[i + code_cntr] == 0xFF) err++;
-                    if (err == 0x10)
+                        if (codeR_buf[i + code_cntr] == 0xFF) blank++;
+                    if (blank == 0x10)
                         {
                         }
                     else
@@ -1475,38 +1475,38 @@ namespace PIC_PGM
                         }
                     line = ":$$" + hbyteToString(Convert.ToByte((config1 >> 8) & 0xFF)) + hbyteToString(Convert.ToByte((config1) & 0xFF)) + "00";
                     line += Conf1TB.Text.Substring(2, 2) + Conf1TB.Text.Substring(0, 2);
-                    last_addr = "02";
+                    conf_len = "02";
                     if (config2 != -1)
                         {
                         line += Conf2TB.Text.Substring(2, 2) + Conf2TB.Text.Substring(0, 2);
-                        last_addr = "04";
+                        conf_len = "04";
                         }
                     if (config3 != -1)
                         {
                         line += Conf3TB.Text.Substring(2, 2) + Conf3TB.Text.Substring(0, 2);
-                        last_addr = "06";
+                        conf_len = "06";
                         }
                     if (config4 != -1)
                         {
                         line += Conf4TB.Text.Substring(2, 2) + Conf4TB.Text.Substring(0, 2);
-                        last_addr = "08";
+                        conf_len = "08";
                         }
                     if (config5 != -1)
                         {
                         line += Conf5TB.Text.Substring(2, 2) + Conf5TB.Text.Substring(0, 2);
-                        last_addr = "0A";
+                        conf_len = "0A";
                         }
                     if (config6 != -1)
                         {
                         line += Conf6TB.Text.Substring(2, 2) + Conf6TB.Text.Substring(0, 2);
-                        last_addr = "0C";
+                        conf_len = "0C";
                         }
                     if (config7 != -1)
                         {
                         line += Conf7TB.Text.Substring(2, 2) + Conf7TB.Text.Substring(0, 2);
-                        last_addr = "0E";
+                        conf_len = "0E";
                         }
-                    line = line.Replace("$$", last_addr);
+                    line = line.Replace("$$", conf_len);
                     line += hbyteToString(calcCRC(line));
                     fileSW.WriteLine(line);
                     }
